@@ -119,7 +119,7 @@ namespace Tests
                 Driver.Buttons(box).Single(b => b.Text == "OK").PerformClick();
             });
             Assert.Equal((uint)DialogResult.OK, userMessage_.ShowMessageDialog(7));
-            Assert.Equal("Motionworks IEC", caption_);
+            Assert.Equal(new LicenseDialog(new NoLicenseVariant(), 0).Text, caption_);
             Assert.Equal("License error: 7", text_);
         }
     }

@@ -53,6 +53,9 @@ namespace UserMsg
             }
         }
 
+        /// <summary>
+        /// The caption is the title that LicenseDialog's designer gives the product.
+        /// </summary>
         public uint ShowMessageDialog(uint idError)
         {
             return (uint)ShowMessage((int)idError, new Dictionary<string, object> { { "Caption", "Motionworks IEC" } });
