@@ -41,6 +41,11 @@ namespace Tests
             return form.Controls.Find(name, true)[0];
         }
 
+        public static void Click(Control form, string name)
+        {
+            ((Button)Find(form, name)).PerformClick();
+        }
+
         public static IEnumerable<Button> Buttons(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => c is Button ? new[] { (Button)c } : Buttons(c));

@@ -30,7 +30,7 @@ namespace Tests
                 dialog.Show();
                 Assert.StartsWith("error accessing CodeMeter runtime ", Driver.Find(dialog, "idTextBox").Text);
                 Driver.Find(dialog, "codeTextBox").Text = "CODE";
-                ((Button)Driver.Find(dialog, "activateButton")).PerformClick();
+                Driver.Click(dialog, "activateButton");
                 Assert.StartsWith("error accessing CodeMeter runtime ", Driver.Find(dialog, "messageLabel").Text);
             }
         }
@@ -46,8 +46,8 @@ namespace Tests
             int shown = 0;
             bool trialOffered = false;
             Driver.OnShown<LicenseDialog>(
-                dialog => { shown++; trialOffered |= Driver.Find(dialog, "trialButton").Visible; ((Button)Driver.Find(dialog, "retryButton")).PerformClick(); },
-                dialog => { shown++; ((Button)Driver.Find(dialog, "cancelButton")).PerformClick(); });
+                dialog => { shown++; trialOffered |= Driver.Find(dialog, "trialButton").Visible; Driver.Click(dialog, "retryButton"); },
+                dialog => { shown++; Driver.Click(dialog, "cancelButton"); });
             Assert.Equal((uint)DialogResult.Cancel, userMessage_.CheckLicenseDialog(13));
             Assert.Equal(2, shown);
             Assert.False(trialOffered);
@@ -57,13 +57,13 @@ namespace Tests
         public void StartupContinueWritesTheRecordOnlyWhenTicked()
         {
             string text = null;
-            Driver.OnShown<LicenseDialog>(dialog => ((Button)Driver.Find(dialog, "continueButton")).PerformClick());
+            Driver.OnShown<LicenseDialog>(dialog => Driver.Click(dialog, "continueButton"));
             Assert.Equal("", Driver.Printed(() => userMessage_.StartupMessage("a dongle")));
             Driver.OnShown<LicenseDialog>(dialog =>
             {
                 text = Driver.Find(dialog, "mainTextBox").Text;
                 ((CheckBox)Driver.Find(dialog, "showAgainCheckBox")).Checked = true;
-                ((Button)Driver.Find(dialog, "continueButton")).PerformClick();
+                Driver.Click(dialog, "continueButton");
             });
             Assert.StartsWith("CmAccess: ", Driver.Printed(() => userMessage_.StartupMessage("a dongle")));
             Assert.Contains("protected by a dongle", text);
@@ -72,8 +72,8 @@ namespace Tests
         private string caption_, text_;
         private string[] buttons_;
 
-        /// <summary>Shows the message, reads the box and presses the button with the given text.</summary>
-        private DialogResult Show(Dictionary<string, object> parameters, string press)
+        /// <summary>Makes the call, reads the message box it shows and presses the button with the given text.</summary>
+        private T Answer<T>(System.Func<T> call, string press)
         {
             Driver.OnShown<MessageForm>(box =>
             {
@@ -82,7 +82,12 @@ namespace Tests
                 buttons_ = Driver.Buttons(box).Select(b => b.Text).OrderBy(t => t).ToArray();
                 Driver.Buttons(box).First(b => b.Text == press).PerformClick();
             });
-            return userMessage_.ShowMessage(200, parameters);
+            return call();
+        }
+
+        private DialogResult Show(Dictionary<string, object> parameters, string press)
+        {
+            return Answer(() => userMessage_.ShowMessage(200, parameters), press);
         }
 
         [Fact]
@@ -112,13 +117,8 @@ namespace Tests
         [Fact]
         public void MessageDialogShowsTheErrorUnderTheProductTitle()
         {
-            Driver.OnShown<MessageForm>(box =>
-            {
-                caption_ = box.Text;
-                text_ = Driver.Find(box, "messageLabel").Text;
-                Driver.Buttons(box).Single(b => b.Text == "OK").PerformClick();
-            });
-            Assert.Equal((uint)DialogResult.OK, userMessage_.ShowMessageDialog(7));
+            Assert.Equal((uint)DialogResult.OK, Answer(() => userMessage_.ShowMessageDialog(7), "OK"));
+            Assert.Equal(new[] { "OK" }, buttons_);
             Assert.Equal(new LicenseDialog(new NoLicenseVariant(), 0).Text, caption_);
             Assert.Equal("License error: 7", text_);
         }

@@ -19,8 +19,8 @@ namespace Tests
         {
             int shown = 0;
             Driver.OnShown<VerifyLicenseForm>(
-                form => { shown++; ((System.Windows.Forms.Button)Driver.Find(form, "retryButton")).PerformClick(); },
-                form => { shown++; ((System.Windows.Forms.Button)Driver.Find(form, "cancelButton")).PerformClick(); });
+                form => { shown++; Driver.Click(form, "retryButton"); },
+                form => { shown++; Driver.Click(form, "cancelButton"); });
             Assert.Equal("", VerifyLicense.VerifyLicenseDialog(13));
             Assert.Equal(2, shown);
         }
