@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Emit;
 using System.Text;
 using System.Windows.Forms;
 
@@ -212,7 +211,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
         [STAThread]
         public static void WriteLicenseData(UInt32 FirmCode, UInt32 ProductCode)
         {
-            UInt32 FC, PC, PIOCode, i;
+            UInt32 PIOCode, i;
             int PIOLen;
             bool bOk;
             CmCreateProductItemOptionOption PIO;
@@ -228,16 +227,12 @@ namespace Ixbeza.IEC61131.LicenseUtil
 
             Object data = new Object();
 
-            byte[] byUpdateItemBuf = new byte[1024];
             CmProgramUpdateProductItem UPI = new CmProgramUpdateProductItem();
-            UInt32 updateItemBufLen = (UInt32)byUpdateItemBuf.Length;
             CmCreateItem CI = new CmCreateItem();
             byte[] pbyProgramReply = null;
             bool bCmContentSlotIdentified = false;
 
             // data for internal license
-            FC = FirmCode;
-            PC = ProductCode;
             PIO = CmCreateProductItemOptionOption.PIO_DATA;
             PIOCode = 0;
             Byte[] SampleData = new Byte[16];
@@ -245,8 +240,8 @@ namespace Ixbeza.IEC61131.LicenseUtil
 
             // connect to first Container
             CA.Ctrl = CmAccess.Option.AccessNetwork;
-            CA.FirmCode = FC;
-            CA.ProductCode = PC;
+            CA.FirmCode = FirmCode;
+            CA.ProductCode = ProductCode;
             hcmEntry = cmApi_.CmAccess(
                 CmAccessOption.DefaultOption, CA);
             if (hcmEntry == null)
@@ -350,7 +345,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             CmCreatePioProductCode CPPC = new CmCreatePioProductCode();
             // With a firm code of 0, the dependency control is taken from the box entry. Any other
             // firm code uses no dependency.
-            if (FC == 0)
+            if (FirmCode == 0)
             {
                 CPPC.TvbCtrl = (CmCreatePioProductCode.Option)boxEntry.DependencyPC;
             }
@@ -362,7 +357,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             // exists.
             CPPC.FirmItemReference = IntEntry[0].FirmItemReference;
             CPPC.ProductItemReference = IntEntry[0].ProductItemReference;
-            CPPC.ProductCode = PC;
+            CPPC.ProductCode = ProductCode;
 
 
             // The product code update is issued before the terminating item-option call. The
@@ -409,7 +404,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             UPI.ProductItemReference =
                 IntEntry[0].ProductItemReference;
 
-            CI.FirmCode = FC;
+            CI.FirmCode = FirmCode;
             CI.FirmItemType =
                 IntEntry[0].FirmItemType;
             // The current firm update counter is passed into the sequence, so it is tied to the
@@ -417,7 +412,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             CI.FirmUpdateCounter =
                 IntEntry[0].FirmUpdateCounter;
             CI.BoxInfoUser = BI;
-            CI.ProductCode = PC;
+            CI.ProductCode = ProductCode;
 
             pbyProgramReply =
                 cmApi_.CmCreateSequence(hcmEntry,
@@ -429,7 +424,6 @@ namespace Ixbeza.IEC61131.LicenseUtil
                     hcmEntry);
                 return;
             }
-            UInt32 len = (UInt32)pbyProgramReply.Length;
 
 
             // execute (CmCreateSequence only prepares the operation)
@@ -448,7 +442,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             cmApi_.CmRelease(hcmEntry);
 
             Console.WriteLine("Entry{0}:{1}written successfully!",
-                FC, PC);
+                FirmCode, ProductCode);
         }
 
         /// <summary>
@@ -482,8 +476,6 @@ namespace Ixbeza.IEC61131.LicenseUtil
 
         public static bool ActivationFunction(String[] args, UInt32 ProductCode, ref string InstallationID)
         {
-            Api cmApi = new Api();
-
             CmAccess2 CA = new CmAccess2();
 
             CA.Ctrl |= CmAccess.Option.AccessNetwork;
@@ -491,9 +483,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
             // activation below.
             CA.Ctrl |= CmAccess.Option.ExclusiveUpdateMode;
 
-            HCMSysEntry cmHandle = null;
-
-            cmHandle = cmApi_.CmAccess2(
+            HCMSysEntry cmHandle = cmApi_.CmAccess2(
                 CmAccessOption.DefaultOption, CA);
 
             if (cmHandle == null)
@@ -514,11 +504,8 @@ namespace Ixbeza.IEC61131.LicenseUtil
             for (int i = 0; i < containers.Length; i++)
             {
                 CmAccess CA2 = new CmAccess();
-                CA2 = new CmAccess();
                 CA2.Ctrl = CmAccess.Option.ExclusiveUpdateMode;
                 CA2.BoxInfo = containers[i];
-                cmHandle = null;
-
                 cmHandle = cmApi_.CmAccess(
                 CmAccessOption.DefaultOption, CA2);
                 if (cmHandle != null)
@@ -552,7 +539,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
                             CA3.BoxMask = containers[i].BoxMask;            // mandatory
                             CA3.SerialNumber = containers[i].SerialNumber;  // optional
 
-                            CA3.FirmCode = 5000521;
+                            CA3.FirmCode = eLicFirmCode_;
                             CA3.ProductCode = ProductCode;
 
                             cmHandle = cmApi_.CmAccess2(
@@ -711,8 +698,7 @@ namespace Ixbeza.IEC61131.LicenseUtil
         }
 
         /// <summary>
-        /// This single Api instance is shared by all static methods here. ActivationFunction
-        /// creates its own instance but still calls through this one.
+        /// This single Api instance is shared by all static methods here.
         /// </summary>
         private static Api cmApi_ = new Api();
         private static UInt32 dongleFirmCode_ = 102727u;
