@@ -134,13 +134,13 @@ namespace UserMsg.Forms
         }
         /// <summary>
         /// Styles the text up to the first CRLF or LF. Split always returns at least one element,
-        /// so sPlit[0] exists even for empty text, where nothing is selected. Focus then moves to
+        /// so lines[0] exists even for empty text, where nothing is selected. Focus then moves to
         /// the online button.
         /// </summary>
         private void redFirstLine()
         {
-            string [] sPlit = mainTextBox.Text.Split(new string[2]{"\r\n","\n"},System.StringSplitOptions.None);
-            mainTextBox.Select(0,sPlit[0].Length);
+            string [] lines = mainTextBox.Text.Split(new string[2]{"\r\n","\n"},System.StringSplitOptions.None);
+            mainTextBox.Select(0,lines[0].Length);
             mainTextBox.SelectionFont = new System.Drawing.Font("Microsoft Sans Serif",14, FontStyle.Bold);
             mainTextBox.SelectionColor=System.Drawing.Color.Red;
             mainTextBox.SelectionAlignment = HorizontalAlignment.Center;
@@ -153,14 +153,14 @@ namespace UserMsg.Forms
         private void continueButton_Click(object sender, EventArgs e)
         {
             // try to write an invalid data record here; if data exists, it can never hurt
-            uint retCode = 102727;
+            uint firmCode = 102727;
             // Writes only when "do not show again" is checked. Exceptions are swallowed, so the
             // button's OK result still closes the dialog.
             try
             {
                 if (showAgainCheckBox.Checked)
                 {
-                    Ixbeza.IEC61131.LicenseUtil.VerifyLicense.WriteLicenseData(retCode, productCode_);
+                    Ixbeza.IEC61131.LicenseUtil.VerifyLicense.WriteLicenseData(firmCode, productCode_);
                 }
             }
             catch (Exception)
